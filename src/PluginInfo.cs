@@ -1,0 +1,12 @@
+namespace ItemDotSize
+{
+    internal static class PluginInfo
+    {
+        /// <summary>
+        /// Must match the Harmony id and the BepInPlugin id used in ItemDotSizePlugin.
+        /// </summary>
+        public const string PLUGIN_GUID = "com.raldator.howtofish.itemdotsize";
+        public const string PLUGIN_NAME = "Item Dot Size";
+        public const string PLUGIN_VERSION = "1.0.2";
+    }
+}
