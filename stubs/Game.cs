@@ -44,9 +44,7 @@ public class ButtonManager : MonoBehaviour
         _sensitivitySlider.maxValue = 10f;
         _sensitivitySlider.value = PlayerPrefs.GetFloat("Sensitivity", 1f);
         _sensitivitySlider.onValueChanged.AddListener(v => PlayerPrefs.SetFloat("Sensitivity", v));
-        GameObject box = Create("Input", row, typeof(TMP_InputField));
-        box.GetComponent<TMP_InputField>().text = _sensitivitySlider.value.ToString("0.00");
-        Create("Text", box.transform, typeof(TextMeshProUGUI));
+        Create("Text", Create("Input", row, typeof(TMP_InputField)).transform, typeof(TextMeshProUGUI));
     }
 
     internal static GameObject Create(string name, Transform parent, params Type[] components)
