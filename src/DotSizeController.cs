@@ -26,7 +26,7 @@ namespace ItemDotSize
                 return;
             }
 
-            CloseItemsUI[] instances = Object.FindObjectsByType<CloseItemsUI>();
+            CloseItemsUI[] instances = Object.FindObjectsByType<CloseItemsUI>(FindObjectsSortMode.None);
             foreach (CloseItemsUI instance in instances)
             {
                 if (instance == null) continue;

@@ -9,14 +9,16 @@ using System.Reflection;
 
 namespace UnityEngine
 {
+    public enum FindObjectsSortMode { None }
+
     public class Object
     {
         public virtual string name { get; set; }
 
-        public static T[] FindObjectsByType<T>() where T : Object =>
+        public static T[] FindObjectsByType<T>(FindObjectsSortMode sortMode) where T : Object =>
             GameObject.live.SelectMany(go => go.components).OfType<T>().ToArray();
 
-        public static T FindAnyObjectByType<T>() where T : Object => FindObjectsByType<T>().FirstOrDefault();
+        public static T FindAnyObjectByType<T>() where T : Object => FindObjectsByType<T>(FindObjectsSortMode.None).FirstOrDefault();
 
         public static GameObject Instantiate(GameObject original, Transform parent)
         {

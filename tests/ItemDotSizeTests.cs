@@ -23,7 +23,7 @@ public class ItemDotSizeTests : IDisposable
 
     public void Dispose()
     {
-        foreach (Transform t in Object.FindObjectsByType<Transform>())
+        foreach (Transform t in Object.FindObjectsByType<Transform>(FindObjectsSortMode.None))
             if (t.parent == null) Object.Destroy(t.gameObject);
     }
 
