@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace ItemDotSize
 {
-    [BepInPlugin("com.raldator.howtofish.itemdotsize", "Item Dot Size", PluginInfo.PLUGIN_VERSION)]
+    [BepInPlugin(PluginInfo.PLUGIN_GUID, PluginInfo.PLUGIN_NAME, PluginInfo.PLUGIN_VERSION)]
     public class ItemDotSizePlugin : BaseUnityPlugin
     {
         public const string DotSizePrefKey = "ItemDotSize";
@@ -22,7 +22,7 @@ namespace ItemDotSize
         private void Awake()
         {
             Instance = this;
-            _harmony = new Harmony("com.raldator.howtofish.itemdotsize");
+            _harmony = new Harmony(PluginInfo.PLUGIN_GUID);
             _harmony.PatchAll();
             Logger.LogInfo("Loaded Item Dot Size v" + PluginInfo.PLUGIN_VERSION);
         }

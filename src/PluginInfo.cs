@@ -3,7 +3,7 @@ namespace ItemDotSize
     internal static class PluginInfo
     {
         /// <summary>
-        /// Must match the Harmony id and the BepInPlugin id used in ItemDotSizePlugin.
+        /// The Harmony id and the BepInPlugin id of ItemDotSizePlugin.
         /// </summary>
         public const string PLUGIN_GUID = "com.raldator.howtofish.itemdotsize";
         public const string PLUGIN_NAME = "Item Dot Size";
